@@ -10,7 +10,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
-using QLDItem = MassLynxSecurity.QuantitationDatabaseItem;
+using QLDItem = ChartManager.QLDItem;
 using ChartManager.Controls;
 
 namespace ChartManager
@@ -312,7 +312,7 @@ namespace ChartManager
 
         public enum AxisGroupingTypes
         {
-            Same,
+            Combined,
             Separate
         }
 

@@ -44,6 +44,7 @@ namespace ChartManager.Controls
                 }
 
                 NativeMethods.EndPaint(message.HWnd, ref ps);
+                this.DefWndProc(ref message);
                 // Returning skips base.WndProc, so the native control never paints over the
                 // message.
                 return;

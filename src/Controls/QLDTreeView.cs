@@ -88,6 +88,7 @@ namespace ChartManager.Controls
 
                 // Release the graphics object
                 NativeMethods.EndPaint(message.HWnd, ref paintStruct);
+                DefWndProc(ref message);
 
                 // Note that we don't want to call the base class WndProc here
                 return;
@@ -236,8 +237,8 @@ namespace ChartManager.Controls
             TreeNodeCollection nodeCollection =
                 FindNodeCollection(item);
 
-            // Null for a Dataset, so those items are never added. The duplicate check matters when
-            // searching, because each matched child re-adds the same ancestors.
+            // The duplicate check matters when searching, because each matched child re-adds the
+            // same ancestors.
             if (nodeCollection != null)
             {
                 // Ensure this node doesn't already exist
@@ -255,8 +256,9 @@ namespace ChartManager.Controls
 
             switch (item.Type)
             {
-                    // There's no datasets as yet
+                    // Datasets are the top-level nodes
                 case QLDItem.Types.Dataset:
+                    nodeCollection = Nodes;
                     break;
 
                     // I'm assuming here that the parent nodes will always exist
