@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using ChartManager.Controls;
 using ChartManager.Properties;
 using Xunit;
 
@@ -25,6 +26,9 @@ namespace ChartManager.Tests
             Directory.CreateDirectory(folder);
             Directory.SetCurrentDirectory(folder);
             Use(File("Workspace.db3"));
+
+            // Mono's file dialog falls back to the desktop when its last folder is gone
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
         }
 
         internal string File(string name)
@@ -93,7 +97,13 @@ namespace ChartManager.Tests
 
         internal static T Get<T>(object target, string field)
         {
-            return (T)target.GetType().GetField(field, Any).GetValue(target);
+            Type type = target.GetType();
+            while (type.GetField(field, Any) == null)
+            {
+                type = type.BaseType;
+            }
+
+            return (T)type.GetField(field, Any).GetValue(target);
         }
 
         internal static object Call(object target, string method, params object[] arguments)
@@ -104,7 +114,8 @@ namespace ChartManager.Tests
             }
             catch (TargetInvocationException e)
             {
-                throw e.InnerException;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                throw;
             }
         }
 
@@ -118,12 +129,69 @@ namespace ChartManager.Tests
     }
 
     /// <summary>
+    /// The main form as the program starts it, and its parts.
+    /// </summary>
+    internal static class App
+    {
+        internal static ChartManagerForm Start()
+        {
+            ChartManagerForm form = new ChartManagerForm();
+            Assert.True(form.OK);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        internal static SelectionControl Selection(ChartManagerForm form)
+        {
+            return Private.Get<SelectionControl>(form, "selectionContol");
+        }
+
+        internal static WorkspaceManager Manager(ChartManagerForm form)
+        {
+            return Private.Get<WorkspaceManager>(form, "manager");
+        }
+
+        internal static ZedGraph.MasterPane Chart(ChartManagerForm form)
+        {
+            return Private.Get<ZedGraph.ZedGraphControl>(form, "chartControl").MasterPane;
+        }
+
+        /// <summary>
+        /// Drops files on the selection view, answering a replace question with the result.
+        /// </summary>
+        internal static void Drop(ChartManagerForm form, DialogResult result, params string[] files)
+        {
+            DragEventArgs drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0,
+                DragDropEffects.Copy, DragDropEffects.Copy);
+            Dialogs.Answer(result, null, delegate { Private.Call(Selection(form), "selectionView_DragDrop", form, drop); });
+        }
+
+        internal static void Drop(ChartManagerForm form, params string[] files)
+        {
+            Drop(form, DialogResult.Yes, files);
+        }
+
+        /// <summary>
+        /// The items of the workspace with their stored selections, as a restart loads them.
+        /// </summary>
+        internal static QLDItems StoredItems(WorkspaceManager manager)
+        {
+            QLDItems items = null;
+            manager.LoadItems(ref items);
+            manager.LoadItemSelections(items);
+            return items;
+        }
+    }
+
+    /// <summary>
     /// Answers the modal dialogs that an action opens, as a user would.
     /// </summary>
     internal static class Dialogs
     {
         /// <summary>
-        /// Message boxes get the result; file dialogs get the file name and OK.
+        /// Message boxes get the result; Mono's file dialogs get the file name typed in and their
+        /// Open or Save button clicked.
         /// </summary>
         internal static void Answer(DialogResult result, string fileName, Action action)
         {
@@ -132,8 +200,9 @@ namespace ChartManager.Tests
                 FieldInfo owner = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (owner != null)
                 {
-                    ((FileDialog)owner.GetValue(form)).FileName = fileName;
-                    form.DialogResult = DialogResult.OK;
+                    object dialog = owner.GetValue(form);
+                    Private.Get<ComboBox>(dialog, "fileNameComboBox").Text = fileName;
+                    Private.Get<Button>(dialog, "openSaveButton").PerformClick();
                     return true;
                 }
 
@@ -148,23 +217,26 @@ namespace ChartManager.Tests
         }
 
         /// <summary>
-        /// Hands each shown modal dialog to answer until it takes one.
+        /// Hands each modal dialog that shows while the action runs to answer, until it closes.
         /// </summary>
         internal static void Answer(Func<Form, bool> answer, Action action)
         {
-            bool answered = false;
             using (Timer timer = new Timer())
             {
-                timer.Interval = 50;
+                timer.Interval = 200;
                 timer.Tick += delegate
                 {
                     foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
                     {
-                        if (!answered && form.Modal && form.Visible && answer(form))
+                        // Answered from the dialog's own queue, so that a dialog it opens in turn
+                        // is answered too
+                        form.BeginInvoke(new MethodInvoker(delegate
                         {
-                            answered = true;
-                            timer.Stop();
-                        }
+                            if (form.Modal && form.Visible)
+                            {
+                                answer(form);
+                            }
+                        }));
                     }
                 };
                 timer.Start();
