@@ -1,0 +1,223 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using ChartManager.Controls;
+using Xunit;
+
+namespace ChartManager.Tests
+{
+    public class ReportTests
+    {
+        /// <summary>
+        /// Opens the editor as Reports > Edit... does, edits in it and closes it with OK or Cancel.
+        /// </summary>
+        private static void Edit(ChartManagerForm form, System.Action<ReportEditorForm> edit, string button)
+        {
+            Dialogs.Answer(delegate(Form dialog)
+            {
+                ReportEditorForm editor = dialog as ReportEditorForm;
+                if (editor != null)
+                {
+                    edit(editor);
+                    Private.Get<Button>(editor, button).PerformClick();
+                }
+
+                return editor != null;
+            }, delegate { Private.Click(form, "editToolStripMenuItem_Click"); });
+        }
+
+        private static Report Edited(ReportEditorForm editor)
+        {
+            return (Report)Private.Get<PropertyGrid>(editor, "reportPropertyGrid").SelectedObject;
+        }
+
+        private static List<string> ReportsMenu(ChartManagerForm form)
+        {
+            List<string> entries = new List<string>();
+            foreach (ToolStripItem item in Private.Get<ToolStripDropDownButton>(form, "reportsToolStripDropDownButton").DropDownItems)
+            {
+                ToolStripMenuItem menuItem = item as ToolStripMenuItem;
+                if (menuItem != null && menuItem.CheckOnClick)
+                {
+                    entries.Add((menuItem.Checked ? "*" : "") + menuItem.Text);
+                }
+            }
+
+            return entries;
+        }
+
+        [Fact]
+        public void OkKeepsTheReportsEditedInTheEditor()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                Edit(form, delegate(ReportEditorForm editor)
+                {
+                    Private.Click(editor, "newButton_Click");
+                    Edited(editor).Name = "Second";
+                    Edited(editor).StatisticsMean = true;
+                }, "okButton");
+
+                Assert.Equal(new[] { "Default Report", "*Second" }, ReportsMenu(form));
+                WorkspaceManager stored = new WorkspaceManager();
+                stored.Reset();
+                Assert.Equal(2, stored.Reports.Count);
+                Assert.True(stored.Reports.GetSelected().StatisticsMean);
+            }
+        }
+
+        [Fact]
+        public void CancelDropsTheEdits()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                Edit(form, delegate(ReportEditorForm editor)
+                {
+                    Private.Click(editor, "newButton_Click");
+                    Edited(editor).Name = "Second";
+                }, "cancelButton");
+
+                Assert.Equal(new[] { "*Default Report" }, ReportsMenu(form));
+                Assert.Single(App.Manager(form).Reports);
+            }
+        }
+
+        [Fact]
+        public void TheEditorKeepsOneReportAndSelectsTheNextAfterADelete()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                Edit(form, delegate(ReportEditorForm editor)
+                {
+                    Button delete = Private.Get<Button>(editor, "deleteButton");
+                    Assert.False(delete.Enabled);
+                    Private.Click(editor, "newButton_Click");
+                    Edited(editor).Name = "Second";
+                    Private.Click(editor, "newButton_Click");
+                    Edited(editor).Name = "Third";
+                    Private.Get<ListBox>(editor, "reportListBox").SelectedIndex = 1;
+
+                    Private.Click(editor, "deleteButton_Click");
+                    Assert.Equal("Third", Edited(editor).Name);
+                    Assert.Same(Edited(editor), editor.Reports.GetSelected());
+                    Private.Click(editor, "deleteButton_Click");
+                    Assert.False(delete.Enabled);
+                }, "okButton");
+
+                Assert.Equal(new[] { "*Default Report" }, ReportsMenu(form));
+            }
+        }
+
+        [Fact]
+        public void ClickingAReportInTheMenuSelectsItAndRedrawsTheChart()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,C2,2"));
+                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
+                Edit(form, delegate(ReportEditorForm editor)
+                {
+                    Private.Click(editor, "newButton_Click");
+                    Edited(editor).Name = "Combined";
+                    Edited(editor).YAxisGrouping = Report.AxisGroupingTypes.Combined;
+                }, "okButton");
+                Assert.Single(App.Chart(form).PaneList);
+
+                ToolStripDropDownButton menu = Private.Get<ToolStripDropDownButton>(form, "reportsToolStripDropDownButton");
+                Private.Call(form, "reportToolStripMenuItem_Click", menu.DropDownItems[2], System.EventArgs.Empty);
+
+                Assert.Equal(new[] { "*Default Report", "Combined" }, ReportsMenu(form));
+                Assert.Equal(2, App.Chart(form).PaneList.Count);
+                WorkspaceManager stored = new WorkspaceManager();
+                stored.Reset();
+                Assert.Equal("Default Report", stored.Reports.GetSelected().Name);
+            }
+        }
+
+        [Fact]
+        public void AChangedSourceExtractsTheValuesAgain()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
+                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
+
+                Assert.Equal(1, App.Chart(form).PaneList[0].CurveList[0].Points[0].Y);
+
+                Edit(form, delegate(ReportEditorForm editor) { Edited(editor).YAxisValue = "rt"; }, "okButton");
+                Assert.Equal("1.5", App.StoredItems(App.Manager(form))["0\n0\n0\n0"].DataValue);
+                Assert.Equal(1.5, App.Chart(form).PaneList[0].CurveList[0].Points[0].Y);
+
+                Edit(form, delegate(ReportEditorForm editor)
+                {
+                    Edited(editor).YAxisValue = "analconc";
+                    Edited(editor).DataCompoundPeakType = Report.DataCompoundPeakTypes.ConfirmationIonPeak1;
+                }, "okButton");
+                Assert.Equal(101, App.Chart(form).PaneList[0].CurveList[0].Points[0].Y);
+            }
+        }
+
+        [Fact]
+        public void TheGridListsTheReportPropertiesInTheirOrderAndTheImportedValueNames()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
+                Report report = new Report();
+
+                PropertyDescriptorCollection properties = new PropertySorter().GetProperties(null, report, null);
+                Assert.Equal(new[] { "Name", "ChartPerPage", "ChartTitle", "ChartAutoSymbolColour", "ChartLineColour" },
+                    new[] { properties[0].Name, properties[1].Name, properties[2].Name, properties[3].Name, properties[4].Name });
+                Assert.Equal("Selected", properties[properties.Count - 1].Name);
+
+                TypeConverter converter = properties["YAxisValue"].Converter;
+                ICollection<object> values = new List<object>();
+                foreach (object value in converter.GetStandardValues(new Context(report, properties["YAxisValue"])))
+                {
+                    values.Add(value);
+                }
+
+                Assert.Contains("analconc", values);
+                Assert.Contains("rt", values);
+            }
+        }
+
+        private sealed class Context : ITypeDescriptorContext
+        {
+            private readonly object instance;
+            private readonly PropertyDescriptor property;
+
+            internal Context(object instance, PropertyDescriptor property)
+            {
+                this.instance = instance;
+                this.property = property;
+            }
+
+            public IContainer Container { get { return null; } }
+
+            public object Instance { get { return instance; } }
+
+            public PropertyDescriptor PropertyDescriptor { get { return property; } }
+
+            public void OnComponentChanged()
+            {
+            }
+
+            public bool OnComponentChanging()
+            {
+                return true;
+            }
+
+            public object GetService(System.Type serviceType)
+            {
+                return null;
+            }
+        }
+    }
+}
