@@ -382,7 +382,7 @@ namespace ChartManager
                                     if (statisticsOk)
                                     {
                                         // handle and update statistics text objects
-                                        DrawTextStatistics(selectedReport, statistics, group, graphPane, calculations);
+                                        DrawTextStatistics(selectedReport, ref statistics, group, graphPane, calculations);
                                     }
 
                                     // apply other styles concerning axis setup
@@ -479,11 +479,10 @@ namespace ChartManager
         #region Statistics
 
         /// <summary>
-        /// The statistics string passed in is overwritten or appended to within this method only.
-        /// Because strings are passed by value, text built for one group does not reach the next
-        /// call.
+        /// The statistics string is overwritten or appended to. On a combined chart the text built
+        /// for one group is carried to the next call, so the one label holds every group's values.
         /// </summary>
-        private void DrawTextStatistics(Report selectedReport, string statistics, string group, ZedGraph.GraphPane graphPane, Calculations calcs)
+        private void DrawTextStatistics(Report selectedReport, ref string statistics, string group, ZedGraph.GraphPane graphPane, Calculations calcs)
         {
             // need to add labels to title rather than 1 per axis group
             if (selectedReport.YAxisGrouping == Report.AxisGroupingTypes.Combined && !selectedReport.ChartPerPage)

@@ -47,40 +47,26 @@ namespace ChartManager.Tests
         }
 
         [Fact]
-        public void OkKeepsTheReportsEditedInTheEditor()
+        public void OkKeepsTheReportsEditedInTheEditorAndCancelDropsThem()
         {
             using (TempWorkspace workspace = new TempWorkspace())
             using (ChartManagerForm form = App.Start())
             {
-                Edit(form, delegate(ReportEditorForm editor)
+                foreach (string button in new[] { "cancelButton", "okButton" })
                 {
-                    Private.Click(editor, "newButton_Click");
-                    Edited(editor).Name = "Second";
-                    Edited(editor).StatisticsMean = true;
-                }, "okButton");
+                    Edit(form, delegate(ReportEditorForm editor)
+                    {
+                        Private.Click(editor, "newButton_Click");
+                        Edited(editor).Name = "Second";
+                        Edited(editor).StatisticsMean = true;
+                    }, button);
+                    Assert.Equal(button == "okButton" ? new[] { "Default Report", "*Second" } : new[] { "*Default Report" }, ReportsMenu(form));
+                }
 
-                Assert.Equal(new[] { "Default Report", "*Second" }, ReportsMenu(form));
                 WorkspaceManager stored = new WorkspaceManager();
                 stored.Reset();
                 Assert.Equal(2, stored.Reports.Count);
                 Assert.True(stored.Reports.GetSelected().StatisticsMean);
-            }
-        }
-
-        [Fact]
-        public void CancelDropsTheEdits()
-        {
-            using (TempWorkspace workspace = new TempWorkspace())
-            using (ChartManagerForm form = App.Start())
-            {
-                Edit(form, delegate(ReportEditorForm editor)
-                {
-                    Private.Click(editor, "newButton_Click");
-                    Edited(editor).Name = "Second";
-                }, "cancelButton");
-
-                Assert.Equal(new[] { "*Default Report" }, ReportsMenu(form));
-                Assert.Single(App.Manager(form).Reports);
             }
         }
 

@@ -10,7 +10,7 @@ namespace ChartManager.Tests
         private static ChartManagerForm StartWithTwoFiles(TempWorkspace workspace)
         {
             ChartManagerForm form = App.Start();
-            App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,C2,2", "G2,S2,C1,3"), workspace.Qld("B.qld", "G1,S1,C1,4"));
+            App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,Q2,2", "G2,S2,C1,3"), workspace.Qld("B.qld", "G1,S1,C1,4"));
             return form;
         }
 
@@ -96,7 +96,7 @@ namespace ChartManager.Tests
                 Private.Click(selection, "clearAllListToolStripMenuItem_Click");
                 Assert.Empty(ImportTests.SelectedIDs(App.StoredItems(App.Manager(form))));
 
-                List(form).Items["C2"].Selected = true;
+                List(form).Items["Q2"].Selected = true;
                 Private.Click(selection, "selectHighlightedListToolStripMenuItem_Click");
                 Assert.Equal(new[] { "0\n0\n0\n1" }, ImportTests.SelectedIDs(App.StoredItems(App.Manager(form))));
 
@@ -128,9 +128,9 @@ namespace ChartManager.Tests
                 SelectionControl selection = App.Selection(form);
                 ToolStripComboBox search = Private.Get<ToolStripComboBox>(selection, "searchToolStripComboBox");
 
-                search.Text = "c2";
+                search.Text = "q2";
                 Private.Click(selection, "searchGoToolStripButton_Click");
-                Assert.Equal("C2", List(form).Items[0].Name);
+                Assert.Equal("Q2", List(form).Items[0].Name);
                 Assert.Equal(1, List(form).Items.Count);
 
                 selection.SetView(SelectionControl.ViewType.Tree);
