@@ -8,6 +8,7 @@
 
 extern int GdipCreateFromXDrawable_linux(Drawable drawable, Display *display, void **graphics);
 extern int GdipDeleteGraphics(void *graphics);
+extern int GdipGraphicsClear(void *graphics, unsigned int argb);
 
 /* Only the first member of PAINTSTRUCT, its device context, is filled in. */
 typedef struct { void *hdc; } PAINTSTRUCT;
@@ -50,8 +51,9 @@ static Window covering_child(Window window)
 void *BeginPaint(Window window, PAINTSTRUCT *paint)
 {
     void *graphics = 0;
-    if (get_display() != 0)
-        GdipCreateFromXDrawable_linux(covering_child(window), display, &graphics);
+    /* As on Windows, the window is erased first, here to the default window colour, white */
+    if (get_display() != 0 && GdipCreateFromXDrawable_linux(covering_child(window), display, &graphics) == 0)
+        GdipGraphicsClear(graphics, 0xFFFFFFFF);
     paint->hdc = graphics;
     return graphics;
 }
