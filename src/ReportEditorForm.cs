@@ -150,15 +150,20 @@ namespace ChartManager
 
         private void reportPropertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
-            // Setting the item again makes the list show an edited name
+            string property = e.ChangedItem.PropertyDescriptor.Name;
             int index = reportListBox.SelectedIndex;
-            if (index >= 0)
+
+            // Setting the item again makes the list show an edited name
+            if (property == "Name" && index >= 0)
             {
                 reportListBox.Items[index] = reportListBox.Items[index];
             }
 
             // Line Colour and Line Symbol follow Automatic Symbol and Colour
-            reportPropertyGrid.Refresh();
+            if (property == "ChartAutoSymbolColour")
+            {
+                reportPropertyGrid.Refresh();
+            }
         }
 
         private void newButton_Click(object sender, EventArgs e)

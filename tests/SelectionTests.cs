@@ -131,7 +131,7 @@ namespace ChartManager.Tests
                 search.Text = "q2";
                 Private.Click(selection, "searchGoToolStripButton_Click");
                 Assert.Equal("Q2", List(form).Items[0].Name);
-                Assert.Equal(1, List(form).Items.Count);
+                Assert.Single(List(form).Items);
 
                 selection.SetView(SelectionControl.ViewType.Tree);
                 Assert.Equal(new[] { "0", "0\n0", "0\n0\n0", "0\n0\n0\n1" }, Names(Tree(form).Nodes));
