@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace ChartManager
 {
@@ -38,25 +38,8 @@ namespace ChartManager
         {
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(value, attributes);
 
-            List<PropertyDescriptor> ordered = new List<PropertyDescriptor>();
-            foreach (PropertyDescriptor property in properties)
-            {
-                ordered.Add(property);
-            }
-
-            // List.Sort is not stable, so the declared position breaks ties
-            List<PropertyDescriptor> declared = new List<PropertyDescriptor>(ordered);
-            ordered.Sort(delegate(PropertyDescriptor a, PropertyDescriptor b)
-            {
-                int result = GetOrder(a).CompareTo(GetOrder(b));
-                return result != 0 ? result : declared.IndexOf(a).CompareTo(declared.IndexOf(b));
-            });
-
-            string[] names = new string[ordered.Count];
-            for (int i = 0; i < ordered.Count; i++)
-            {
-                names[i] = ordered[i].Name;
-            }
+            // OrderBy is stable, so equal numbers keep their declared order
+            string[] names = properties.Cast<PropertyDescriptor>().OrderBy(GetOrder).Select(property => property.Name).ToArray();
 
             return properties.Sort(names);
         }

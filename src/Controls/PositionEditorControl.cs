@@ -28,6 +28,7 @@ namespace ChartManager.Controls
                 new Point(0, 0), new Point(1, 0), new Point(2, 0),
                 new Point(0, 1), new Point(2, 1),
                 new Point(0, 2), new Point(1, 2), new Point(2, 2) };
+            ToolTip toolTip = new ToolTip();
 
             foreach (Report.Positions value in Enum.GetValues(typeof(Report.Positions)))
             {
@@ -36,7 +37,7 @@ namespace ChartManager.Controls
                 button.AutoCheck = false;
                 button.Tag = value;
                 button.Bounds = new Rectangle(cells[(int)value].X * ButtonSize, cells[(int)value].Y * ButtonSize, ButtonSize, ButtonSize);
-                new ToolTip().SetToolTip(button, value.ToString());
+                toolTip.SetToolTip(button, value.ToString());
                 button.Click += new EventHandler(button_Click);
                 Controls.Add(button);
             }
