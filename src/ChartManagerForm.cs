@@ -913,8 +913,8 @@ namespace ChartManager
 
             if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                // database is (potentially) open from our application - do not allow overwriting of the default, open database
-                if (!saveDialog.FileName.Equals(Properties.Settings.Default.ConnectionString.Substring("Data Source=".Length), StringComparison.OrdinalIgnoreCase) && this.manager != null)
+                // database is open from our application - do not allow overwriting of the open database with itself
+                if (!Path.GetFullPath(saveDialog.FileName).Equals(Path.GetFullPath(Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length)), StringComparison.OrdinalIgnoreCase) && this.manager != null)
                 {
                     try
                     {
@@ -964,7 +964,6 @@ namespace ChartManager
             Help.ShowHelp(
                 this,
                 Application.StartupPath + @"\TargetLynx.chm",
-                HelpNavigator.Topic,
                 "Getting_started_with_TrendPlot.htm");
         }
 

@@ -218,9 +218,9 @@ namespace ChartManager {
                         command.CommandText = "SELECT ID FROM Files WHERE Name=$NAME;";
                         command.Parameters.AddWithValue("$NAME", filename);
 
-                        // If the name is not found, ExecuteScalar returns null and the conversion
-                        // gives 0, so the deletes below then work on file 0.
-                        int fileID = Convert.ToInt32(command.ExecuteScalar());
+                        // If the name is not found, ExecuteScalar returns null and the file ID is -1,
+                        // which no row holds, so nothing is removed.
+                        int fileID = Convert.ToInt32(command.ExecuteScalar() ?? -1);
 
                         command.CommandText = "DELETE FROM Files WHERE Name=$NAME;";
                         command.ExecuteNonQuery();
@@ -591,18 +591,14 @@ namespace ChartManager {
                 if(foundMatchingType && xmlReader.MoveToAttribute(valueType)) {
                     item.ValueType = valueType;
                     item.DataValue = xmlReader.Value;
+                }
 
-                    if(item.Type == QLDItem.Types.Compound) {
-                        xmlReader.MoveToElement();
+                if(foundMatchingType && item.Type == QLDItem.Types.Compound) {
+                    xmlReader.MoveToElement();
 
-                        // Step the reader past the remaining peak-type siblings, so it rests at
-                        // the last of the compound's children and not in the middle of the list.
-                        if(report.DataCompoundPeakType != Report.DataCompoundPeakTypes.Peak) {
-                            while(xmlReader.ReadToNextSibling(report.DataCompoundPeakType.ToString().ToUpper())) { continue; }
-                        }
-
-                        while(xmlReader.ReadToNextSibling(Report.DataCompoundPeakTypes.Peak.ToString().ToUpper())) { continue; }
-                    }
+                    // Step the reader past the remaining peak-type siblings, so it rests on the
+                    // compound's end tag and the next compound is read, with or without a value.
+                    while(xmlReader.ReadToNextSibling(report.DataCompoundPeakType.ToString().ToUpper())) { continue; }
                 }
             }
         }

@@ -117,23 +117,8 @@ namespace ChartManager
                 reportListBox.Items.Add(report);
             }
 
-            if (reports.Count == 0)
-            {
-                AddReport();
-            }
-            else
-            {
-                Report selected = reports.GetSelected();
-                reportListBox.SelectedItem = (selected != null) ? selected : reports[0];
-            }
-        }
-
-        private void AddReport()
-        {
-            Report report = new Report();
-            reports.Add(report);
-            reportListBox.Items.Add(report);
-            reportListBox.SelectedItem = report;
+            Report selected = reports.GetSelected();
+            reportListBox.SelectedItem = (selected != null) ? selected : reports[0];
         }
 
         private void reportListBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -168,13 +153,23 @@ namespace ChartManager
 
         private void newButton_Click(object sender, EventArgs e)
         {
-            AddReport();
+            // The Reports menu chooses a report by its name, so a new one gets a name of its own
+            Report report = new Report();
+            string name = report.Name;
+            for (int number = 2; reports.Exists(Reports.MatchesName(report.Name)); number++)
+            {
+                report.Name = name + " " + number;
+            }
+
+            reports.Add(report);
+            reportListBox.Items.Add(report);
+            reportListBox.SelectedItem = report;
         }
 
         private void deleteButton_Click(object sender, EventArgs e)
         {
             int index = reportListBox.SelectedIndex;
-            if (index >= 0 && reports.Count > 1)
+            if (index >= 0)
             {
                 reports.Remove((Report)reportListBox.Items[index]);
                 reportListBox.Items.RemoveAt(index);

@@ -109,6 +109,58 @@ namespace ChartManager.Tests
         }
 
         [Fact]
+        public void AHighlightedNameThatIsNoFileRemovesNothingAndTheNextFileGoes()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"), workspace.Qld("B.qld", "G1,S9,C1,2"));
+                SelectionControl selection = App.Selection(form);
+                selection.SetView(SelectionControl.ViewType.Tree);
+                QLDTreeView tree = Private.Get<QLDTreeView>(selection, "itemTreeView");
+                tree.SelectedNodes.Add(tree.Nodes[1].Nodes[0].Nodes[0]);
+                tree.SelectedNodes.Add(tree.Nodes[1]);
+
+                Dialogs.Answer(DialogResult.Yes, null, delegate { Private.Click(selection, "removeFileToolStripMenuItem_Click"); });
+
+                QLDItems items = App.StoredItems(App.Manager(form));
+                Assert.Equal(new[] { "0", "0\n0", "0\n0\n0", "0\n0\n0\n0" }, new List<string>(items.Keys));
+                Assert.Equal("1", items["0\n0\n0\n0"].DataValue);
+                Assert.True(items["0"].Selected);
+            }
+        }
+
+        [Fact]
+        public void AnImportWithoutAutoSelectKeepsTheEarlierTicks()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
+                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
+                Private.Get<ToolStripButton>(form, "autoToolStripButton").Checked = false;
+
+                App.Drop(form, workspace.Qld("B.qld", "G1,S1,C1,2"));
+
+                Assert.Equal(new[] { "0", "0\n0", "0\n0\n0", "0\n0\n0\n0" }, SelectedIDs(App.Selection(form).Items));
+                Assert.Equal(1, App.Chart(form).PaneList[0].CurveList[0].Points[0].Y);
+            }
+        }
+
+        [Fact]
+        public void ACompoundWithoutTheValueLeavesTheRestOfTheFileRead()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,", "G1,S1,C2,2", "G1,S2,C1,3", "G2,S3,C1,4"));
+                QLDItems items = App.StoredItems(App.Manager(form));
+
+                Assert.Equal(new[] { "2", "3", "4" }, new[] { items["0\n0\n0\n1"].DataValue, items["0\n0\n1\n0"].DataValue, items["0\n1\n0\n0"].DataValue });
+            }
+        }
+
+        [Fact]
         public void EachItemTypeIsStoredWithItsValueAndItsValueNames()
         {
             using (TempWorkspace workspace = new TempWorkspace())

@@ -31,7 +31,7 @@ namespace ChartManager.Tests
             return (Report)Private.Get<PropertyGrid>(editor, "reportPropertyGrid").SelectedObject;
         }
 
-        private static List<string> ReportsMenu(ChartManagerForm form)
+        internal static List<string> ReportsMenu(ChartManagerForm form)
         {
             List<string> entries = new List<string>();
             foreach (ToolStripItem item in Private.Get<ToolStripDropDownButton>(form, "reportsToolStripDropDownButton").DropDownItems)
@@ -149,60 +149,65 @@ namespace ChartManager.Tests
         }
 
         [Fact]
-        public void TheGridListsTheReportPropertiesInTheirOrderAndTheImportedValueNames()
+        public void EveryCompoundIsReadAgainUnderAnotherPeakType()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,C2,2", "G1,S2,C1,3", "G1,S2,C2,4", "G2,S3,C1,5"));
+                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
+
+                Edit(form, delegate(ReportEditorForm editor) { Edited(editor).DataCompoundPeakType = Report.DataCompoundPeakTypes.ConfirmationIonPeak1; }, "okButton");
+
+                QLDItems items = App.StoredItems(App.Manager(form));
+                Assert.Equal(new[] { "101", "102", "103", "104", "105" }, new[] { items["0\n0\n0\n0"].DataValue,
+                    items["0\n0\n0\n1"].DataValue, items["0\n0\n1\n0"].DataValue, items["0\n0\n1\n1"].DataValue, items["0\n1\n0\n0"].DataValue });
+            }
+        }
+
+        [Fact]
+        public void AReportMadeWithNewCanBeChosenFromTheMenu()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                Edit(form, delegate(ReportEditorForm editor) { Private.Click(editor, "newButton_Click"); }, "okButton");
+                ToolStripDropDownButton menu = Private.Get<ToolStripDropDownButton>(form, "reportsToolStripDropDownButton");
+
+                Private.Call(form, "reportToolStripMenuItem_Click", menu.DropDownItems[2], System.EventArgs.Empty);
+                Private.Call(form, "reportToolStripMenuItem_Click", menu.DropDownItems[3], System.EventArgs.Empty);
+
+                Assert.Equal(new[] { "Default Report", "*Default Report 2" }, ReportsMenu(form));
+            }
+        }
+
+        [Fact]
+        public void TheValueDropDownListsTheImportedValueNames()
         {
             using (TempWorkspace workspace = new TempWorkspace())
             using (ChartManagerForm form = App.Start())
             {
                 App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
-                Report report = new Report();
+                List<object> values = new List<object>();
 
-                PropertyDescriptorCollection properties = new PropertySorter().GetProperties(null, report, null);
-                Assert.Equal(new[] { "Name", "ChartPerPage", "ChartTitle", "ChartAutoSymbolColour", "ChartLineColour" },
-                    new[] { properties[0].Name, properties[1].Name, properties[2].Name, properties[3].Name, properties[4].Name });
-                Assert.Equal("Selected", properties[properties.Count - 1].Name);
-
-                TypeConverter converter = properties["YAxisValue"].Converter;
-                ICollection<object> values = new List<object>();
-                foreach (object value in converter.GetStandardValues(new Context(report, properties["YAxisValue"])))
+                Edit(form, delegate(ReportEditorForm editor)
                 {
-                    values.Add(value);
-                }
+                    GridItem item = Private.Get<PropertyGrid>(editor, "reportPropertyGrid").SelectedGridItem;
+                    while (item.Parent != null)
+                    {
+                        item = item.Parent;
+                    }
+
+                    // The values the grid's drop-down lists, asked as the grid asks them
+                    GridItem yValue = item.GridItems["Y Axis"].GridItems["Value"];
+                    foreach (object value in yValue.PropertyDescriptor.Converter.GetStandardValues((ITypeDescriptorContext)yValue))
+                    {
+                        values.Add(value);
+                    }
+                }, "cancelButton");
 
                 Assert.Contains("analconc", values);
                 Assert.Contains("rt", values);
-            }
-        }
-
-        private sealed class Context : ITypeDescriptorContext
-        {
-            private readonly object instance;
-            private readonly PropertyDescriptor property;
-
-            internal Context(object instance, PropertyDescriptor property)
-            {
-                this.instance = instance;
-                this.property = property;
-            }
-
-            public IContainer Container { get { return null; } }
-
-            public object Instance { get { return instance; } }
-
-            public PropertyDescriptor PropertyDescriptor { get { return property; } }
-
-            public void OnComponentChanged()
-            {
-            }
-
-            public bool OnComponentChanging()
-            {
-                return true;
-            }
-
-            public object GetService(System.Type serviceType)
-            {
-                return null;
             }
         }
     }

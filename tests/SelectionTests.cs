@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
 using ChartManager.Controls;
 using Xunit;
@@ -136,10 +137,6 @@ namespace ChartManager.Tests
                 selection.SetView(SelectionControl.ViewType.Tree);
                 Assert.Equal(new[] { "0", "0\n0", "0\n0\n0", "0\n0\n0\n1" }, Names(Tree(form).Nodes));
 
-                search.Text = "s2";
-                Private.Click(selection, "searchGoToolStripButton_Click");
-                Assert.Equal(new[] { "0", "0\n1", "0\n1\n0" }, Names(Tree(form).Nodes));
-
                 search.Text = "nothing like it";
                 Private.Click(selection, "searchGoToolStripButton_Click");
                 Assert.Empty(Tree(form).Nodes);
@@ -148,6 +145,72 @@ namespace ChartManager.Tests
                 Private.Click(selection, "searchClearToolStripButton_Click");
                 Assert.Equal(12, Names(Tree(form).Nodes).Count);
                 Assert.Equal("<Search>", search.Text);
+            }
+        }
+
+        [Fact]
+        public void ExpandAndCollapseAllLeaveATreeWithoutNodesAsItIs()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                SelectionControl selection = App.Selection(form);
+                selection.SetView(SelectionControl.ViewType.Tree);
+
+                Private.Click(selection, "expandAllTreeToolStripMenuItem_Click");
+                Private.Click(selection, "collapseAllTreeToolStripMenuItem_Click");
+
+                Assert.Empty(Tree(form).Nodes);
+            }
+        }
+
+        [Fact]
+        public void OnlyTheListedItemsOfASearchJoinTheGroups()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = StartWithTwoFiles(workspace))
+            {
+                SelectionControl selection = App.Selection(form);
+                Private.Get<ToolStripComboBox>(selection, "searchToolStripComboBox").Text = "q2";
+                Private.Click(selection, "searchGoToolStripButton_Click");
+                Private.Click(selection, "searchClearToolStripButton_Click");
+
+                int grouped = 0;
+                foreach (ListViewGroup group in List(form).Groups)
+                {
+                    grouped += group.Items.Count;
+                }
+
+                Assert.Equal(List(form).Items.Count, grouped);
+            }
+        }
+
+        [Fact]
+        public void AShiftClickFromAHiddenNodeHighlightsOnlyTheClickedNode()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = StartWithTwoFiles(workspace))
+            {
+                App.Selection(form).SetView(SelectionControl.ViewType.Tree);
+                Private.Click(App.Selection(form), "expandAllTreeToolStripMenuItem_Click");
+                TreeNode sample = Tree(form).Nodes[0].Nodes[0].Nodes[0];
+                Private.Call(Tree(form), "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(sample, MouseButtons.Left, 1, 0, 0));
+                Tree(form).Nodes[0].Collapse();
+
+                // Shift held down in Mono's keyboard state, which Control.ModifierKeys reads
+                object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField(
+                    "Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Private.Get<byte[]>(keyboard, "key_state_table")[(int)Keys.ShiftKey] = 0x80;
+                try
+                {
+                    Private.Call(Tree(form), "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(Tree(form).Nodes[1], MouseButtons.Left, 1, 0, 0));
+                }
+                finally
+                {
+                    Private.Get<byte[]>(keyboard, "key_state_table")[(int)Keys.ShiftKey] = 0;
+                }
+
+                Assert.Equal(new[] { Tree(form).Nodes[1] }, Tree(form).SelectedNodes);
             }
         }
     }

@@ -95,18 +95,18 @@ namespace ChartManager.Tests
         }
 
         [Fact]
-        public void AWorkspaceWithoutReportsGetsASelectedDefaultReport()
+        public void SaveAsOntoTheOpenWorkspaceKeepsItWhole()
         {
             using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
             {
-                WorkspaceManager manager = new WorkspaceManager();
-                manager.Reset();
-                Assert.Single(manager.Reports);
-                Assert.Same(manager.Reports[0], manager.Reports.GetSelected());
+                App.Drop(form, workspace.Qld("A.qld", Rows));
+                string title = form.Text;
 
-                manager = new WorkspaceManager();
-                manager.Reset();
-                Assert.Equal("Default Report", manager.Reports.GetSelected().Name);
+                Dialogs.Answer(DialogResult.OK, workspace.File("Workspace.db3"), delegate { Private.Click(form, "saveAsToolStripMenuItem_Click"); });
+
+                Assert.Equal(title, form.Text);
+                Assert.Equal(6, App.StoredItems(App.Manager(form)).Count);
             }
         }
     }

@@ -7,7 +7,8 @@ namespace ChartManager.Controls
     // <summary>
     // A tree view in which several nodes can be highlighted: a click highlights one node,
     // Ctrl+click adds or removes one, and Shift+click highlights the run of visible nodes from
-    // the last clicked node. The highlighted nodes are in SelectedNodes.
+    // the last clicked node, the anchor, while it is visible; otherwise it acts as a click. The
+    // highlighted nodes are in SelectedNodes.
     // </summary>
     internal class MultiSelectTreeview : TreeView
     {
@@ -38,7 +39,7 @@ namespace ChartManager.Controls
                 return;
             }
 
-            if ((ModifierKeys & Keys.Shift) != 0 && lastNode != null && lastNode.TreeView == this)
+            if ((ModifierKeys & Keys.Shift) != 0 && lastNode != null && lastNode.TreeView == this && IsShown(lastNode))
             {
                 ClearHighlights();
 
@@ -80,6 +81,18 @@ namespace ChartManager.Controls
                 Highlight(e.Node);
                 lastNode = e.Node;
             }
+        }
+
+        // Whether every parent of the node is expanded, so that the walk over the visible nodes
+        // meets it
+        private static bool IsShown(TreeNode node)
+        {
+            while (node.Parent != null && node.Parent.IsExpanded)
+            {
+                node = node.Parent;
+            }
+
+            return node.Parent == null;
         }
 
         private void ClearHighlights()

@@ -100,9 +100,6 @@ namespace ChartManager.Controls
                     item.Checked = qldItem.Selected;
                     item.Name = key;
                     item.Text = key;
-                    // Type is used as an index into Groups, so every Type value must have a group
-                    // added in enum order beforehand.
-                    item.Group = this.Groups[(int)qldItem.Type];
                     item.Tag = qldItem.ID;
                     if (qldItem.AdditionalInformation.Length > 0)
                     {
@@ -115,6 +112,9 @@ namespace ChartManager.Controls
                         searchText.ToUpper()) || qldItem.AdditionalInformation.ToUpper().Contains(
                         searchText.ToUpper()))
                     {
+                        // Type is used as an index into Groups, so every Type value must have a group
+                        // added in enum order beforehand. Only an item that is added joins its group.
+                        item.Group = this.Groups[(int)qldItem.Type];
                         this.Items.Add(item);
                     }
                 }

@@ -670,6 +670,7 @@ namespace ChartManager.Controls
 
                     // reload Items to detect any new ones
                     manager.LoadItems(ref items);
+                    manager.LoadItemSelections(items);
 
                     if(autoSelect)
                     {
@@ -860,7 +861,7 @@ namespace ChartManager.Controls
             itemTreeView.BeginUpdate();
             itemTreeView.ExpandAll();
             itemTreeView.EndUpdate();
-            itemTreeView.TopNode = itemTreeView.Nodes[0];
+            if(itemTreeView.Nodes.Count > 0) { itemTreeView.TopNode = itemTreeView.Nodes[0]; }
         }
 
         private void collapseAllTreeToolStripMenuItem_Click(object sender, EventArgs e)
@@ -868,7 +869,7 @@ namespace ChartManager.Controls
             itemTreeView.BeginUpdate();
             itemTreeView.CollapseAll();
             itemTreeView.EndUpdate();
-            itemTreeView.TopNode = itemTreeView.Nodes[0];
+            if(itemTreeView.Nodes.Count > 0) { itemTreeView.TopNode = itemTreeView.Nodes[0]; }
         }
 
         private void SelectTreeViewNodes(bool selected, bool highlightedOnly)
