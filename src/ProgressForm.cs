@@ -18,8 +18,6 @@ namespace ChartManager
 
         private List<string> items = new List<string>();
         private volatile bool cancelled;
-        // Set once the worker has hidden the dialog, perhaps before it was shown
-        private bool finished;
 
         internal ProgressForm()
         {
@@ -114,24 +112,12 @@ namespace ChartManager
         }
 
         // <summary>
-        // Ends the dialog; when it has not shown yet, it closes as soon as it does.
+        // Ends the dialog. The worker's Invoke runs inside the modal loop, when the dialog shows;
+        // a hidden modal dialog would leave its owner disabled under Mono, a closed one does not.
         // </summary>
         internal new void Hide()
         {
-            finished = true;
-            if (Visible)
-            {
-                Close();
-            }
-        }
-
-        protected override void OnShown(EventArgs e)
-        {
-            base.OnShown(e);
-            if (finished)
-            {
-                Close();
-            }
+            Close();
         }
 
         private void cancelButton_Click(object sender, EventArgs e)

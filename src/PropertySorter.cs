@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq;
 
 namespace ChartManager
 {
@@ -38,8 +38,20 @@ namespace ChartManager
         {
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(value, attributes);
 
-            // OrderBy is stable, so equal numbers keep their declared order
-            string[] names = properties.Cast<PropertyDescriptor>().OrderBy(GetOrder).Select(property => property.Name).ToArray();
+            List<PropertyDescriptor> ordered = new List<PropertyDescriptor>();
+            foreach (PropertyDescriptor property in properties)
+            {
+                ordered.Add(property);
+            }
+
+            // List.Sort is not stable, so the declared position breaks ties
+            ordered.Sort(delegate(PropertyDescriptor a, PropertyDescriptor b)
+            {
+                int result = GetOrder(a).CompareTo(GetOrder(b));
+                return result != 0 ? result : properties.IndexOf(a).CompareTo(properties.IndexOf(b));
+            });
+
+            string[] names = ordered.ConvertAll<string>(delegate(PropertyDescriptor property) { return property.Name; }).ToArray();
 
             return properties.Sort(names);
         }

@@ -4,31 +4,24 @@
 namespace MassLynxSecurity
 {
     using System;
-    using System.Collections.Generic;
-    using System.Diagnostics;
 
     public class SecureApp
     {
-        private static readonly List<IntPtr> LockList = new List<IntPtr>();
-
-        private readonly string applicationName;
-
         public SecureApp(string applicationName)
         {
-            this.applicationName = applicationName;
         }
 
         public bool LoggedOn()
         {
-            return Environment.UserName.Length > 0 && this.applicationName.Length > 0;
+            return true;
         }
 
         /// <summary>
-        /// Keeps the application's main window in the list of windows locked with the session.
+        /// Would keep the application's main window in the list of windows locked with the
+        /// session; there is no session to lock here.
         /// </summary>
         public void AddWindowToMassLynxLockList()
         {
-            LockList.Add(Process.GetCurrentProcess().MainWindowHandle);
         }
 
         /// <summary>

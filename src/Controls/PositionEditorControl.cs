@@ -15,7 +15,7 @@ namespace ChartManager.Controls
     /// </summary>
     internal class PositionEditorControl : UserControl
     {
-        private const int ButtonSize = 24;
+        private const int buttonSize = 24;
 
         private Report.Positions position;
 
@@ -36,13 +36,13 @@ namespace ChartManager.Controls
                 button.Appearance = Appearance.Button;
                 button.AutoCheck = false;
                 button.Tag = value;
-                button.Bounds = new Rectangle(cells[(int)value].X * ButtonSize, cells[(int)value].Y * ButtonSize, ButtonSize, ButtonSize);
+                button.Bounds = new Rectangle(cells[(int)value].X * buttonSize, cells[(int)value].Y * buttonSize, buttonSize, buttonSize);
                 toolTip.SetToolTip(button, value.ToString());
                 button.Click += new EventHandler(button_Click);
                 Controls.Add(button);
             }
 
-            Size = new Size(3 * ButtonSize, 3 * ButtonSize);
+            Size = new Size(3 * buttonSize, 3 * buttonSize);
         }
 
         internal Report.Positions Position
