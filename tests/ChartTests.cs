@@ -10,7 +10,7 @@ namespace ChartManager.Tests
         /// <summary>
         /// Starts with a file imported and all its items ticked, under a report set up by change.
         /// </summary>
-        private static ChartManagerForm Charted(TempWorkspace workspace, System.Action<Report> change, params string[] rows)
+        internal static ChartManagerForm Charted(TempWorkspace workspace, System.Action<Report> change, params string[] rows)
         {
             ChartManagerForm form = App.Start();
             change(App.Manager(form).Reports.GetSelected());

@@ -134,10 +134,8 @@ namespace ChartManager.Tests
         public void AnImportWithoutAutoSelectKeepsTheEarlierTicks()
         {
             using (TempWorkspace workspace = new TempWorkspace())
-            using (ChartManagerForm form = App.Start())
+            using (ChartManagerForm form = ChartTests.Charted(workspace, delegate { }, "G1,S1,C1,1"))
             {
-                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
-                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
                 Private.Get<ToolStripButton>(form, "autoToolStripButton").Checked = false;
 
                 App.Drop(form, workspace.Qld("B.qld", "G1,S1,C1,2"));

@@ -101,10 +101,8 @@ namespace ChartManager.Tests
         public void ClickingAReportInTheMenuSelectsItAndRedrawsTheChart()
         {
             using (TempWorkspace workspace = new TempWorkspace())
-            using (ChartManagerForm form = App.Start())
+            using (ChartManagerForm form = ChartTests.Charted(workspace, delegate { }, "G1,S1,C1,1", "G1,S1,C2,2"))
             {
-                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,C2,2"));
-                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
                 Edit(form, delegate(ReportEditorForm editor)
                 {
                     Private.Click(editor, "newButton_Click");
@@ -128,11 +126,8 @@ namespace ChartManager.Tests
         public void AChangedSourceExtractsTheValuesAgain()
         {
             using (TempWorkspace workspace = new TempWorkspace())
-            using (ChartManagerForm form = App.Start())
+            using (ChartManagerForm form = ChartTests.Charted(workspace, delegate { }, "G1,S1,C1,1"))
             {
-                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1"));
-                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
-
                 Assert.Equal(1, App.Chart(form).PaneList[0].CurveList[0].Points[0].Y);
 
                 Edit(form, delegate(ReportEditorForm editor) { Edited(editor).YAxisValue = "rt"; }, "okButton");
@@ -152,11 +147,8 @@ namespace ChartManager.Tests
         public void EveryCompoundIsReadAgainUnderAnotherPeakType()
         {
             using (TempWorkspace workspace = new TempWorkspace())
-            using (ChartManagerForm form = App.Start())
+            using (ChartManagerForm form = ChartTests.Charted(workspace, delegate { }, "G1,S1,C1,1", "G1,S1,C2,2", "G1,S2,C1,3", "G1,S2,C2,4", "G2,S3,C1,5"))
             {
-                App.Drop(form, workspace.Qld("A.qld", "G1,S1,C1,1", "G1,S1,C2,2", "G1,S2,C1,3", "G1,S2,C2,4", "G2,S3,C1,5"));
-                Private.Click(App.Selection(form), "selectAllListToolStripMenuItem_Click");
-
                 Edit(form, delegate(ReportEditorForm editor) { Edited(editor).DataCompoundPeakType = Report.DataCompoundPeakTypes.ConfirmationIonPeak1; }, "okButton");
 
                 QLDItems items = App.StoredItems(App.Manager(form));
