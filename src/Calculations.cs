@@ -90,9 +90,11 @@ namespace ChartManager
             // statistic.
             mean /= data.Count - badCount;
             // Population standard deviation from the sum of squares. For Y values 2 and 4:
-            // sumOfSquares 20, mean 3, (20 - 2 * 9) / 2 = 1, so stdDev is 1.
-            stdDev = Math.Sqrt((sumOfSquares - (data.Count-badCount) * Math.Pow(mean, 2)) /
-                (data.Count - badCount));
+            // sumOfSquares 20, mean 3, (20 - 2 * 9) / 2 = 1, so stdDev is 1. For equal values the
+            // variance is only rounding error, which can be slightly negative as well as positive,
+            // so its size is used.
+            stdDev = Math.Sqrt(Math.Abs((sumOfSquares - (data.Count-badCount) * Math.Pow(mean, 2)) /
+                (data.Count - badCount)));
             // With mean 3 and stdDev 1, coVar is 0.333 and relStdDev is 33.3.
             coVar = stdDev / mean;
             relStdDev = coVar * 100;

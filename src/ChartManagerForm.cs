@@ -787,6 +787,7 @@ namespace ChartManager
                 UpdateReportsMenu();
                 SetupChart();
             }
+            reportDialog.Dispose();
         }
 
         private void reportToolStripMenuItem_Click(object sender, EventArgs e)
@@ -837,11 +838,12 @@ namespace ChartManager
             if (result)
             {
                 // delete existing
+                bool deleted = false;
                 try
                 {
-                    // A failed delete is only logged. The finally block still switches to the
-                    // default workspace and resets the manager and selection control.
+                    // A failed delete is only logged, and the open workspace then stays.
                     File.Delete(filename);
+                    deleted = true;
                 }
                 catch (IOException ex)
                 {
@@ -850,19 +852,22 @@ namespace ChartManager
                 finally
                 {
                     // set new and update
-                    Properties.Settings.Default.CurrentConnectionString = Properties.Settings.Default.ConnectionString;
-                    Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
-
-                    if (this.manager != null && this.selectionContol != null)
+                    if (deleted)
                     {
-                        // update main form title
-                        this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
+                        Properties.Settings.Default.CurrentConnectionString = Properties.Settings.Default.ConnectionString;
+                        Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
 
-                        this.manager.Reset();
-                        this.selectionContol.Reset();
+                        if (this.manager != null && this.selectionContol != null)
+                        {
+                            // update main form title
+                            this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
+
+                            this.manager.Reset();
+                            this.selectionContol.Reset();
+                        }
+                        UpdateReportsMenu();
+                        SetupChart();
                     }
-                    UpdateReportsMenu();
-                    SetupChart();
                 }
             }
         }
@@ -916,9 +921,11 @@ namespace ChartManager
                 // database is open from our application - do not allow overwriting of the open database with itself
                 if (!Path.GetFullPath(saveDialog.FileName).Equals(Path.GetFullPath(Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length)), StringComparison.OrdinalIgnoreCase) && this.manager != null)
                 {
+                    bool copied = false;
                     try
                     {
                         File.Copy(Properties.Settings.Default.CurrentConnectionString.Substring("data source=".Length), saveDialog.FileName, true);
+                        copied = true;
                         if (Properties.Settings.Default.CurrentConnectionString.Equals(Properties.Settings.Default.ConnectionString))
                         {
                             File.Delete(Properties.Settings.Default.ConnectionString.Substring("Data Source=".Length));
@@ -930,21 +937,24 @@ namespace ChartManager
                     }
                     finally
                     {
-                        // Even after a failed copy, the finally block switches the workspace to
-                        // the target file name.
-                        Properties.Settings.Default.CurrentConnectionString = "data source=" + saveDialog.FileName;
-                        Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
-
-                        if (this.manager != null && this.selectionContol != null)
+                        // Only a copied workspace is switched to; after a failed copy the open one
+                        // stays. A failed delete of the default one still switches.
+                        if (copied)
                         {
-                            // update main form title
-                            this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
+                            Properties.Settings.Default.CurrentConnectionString = "data source=" + saveDialog.FileName;
+                            Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
 
-                            this.manager.Reset();
-                            this.selectionContol.Reset();
+                            if (this.manager != null && this.selectionContol != null)
+                            {
+                                // update main form title
+                                this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
+
+                                this.manager.Reset();
+                                this.selectionContol.Reset();
+                            }
+
+                            UpdateReportsMenu();
                         }
-
-                        UpdateReportsMenu();
                     }
                 }
             }

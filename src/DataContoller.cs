@@ -186,8 +186,8 @@ namespace ChartManager {
 
                     transaction.Commit();
 
-                    // This polls until every queued worker has decremented the counter. It would
-                    // never return if a worker stopped before its decrement.
+                    // This polls until every queued worker has decremented the counter, which each
+                    // does also when it can't read its file.
                     while(extractItemThreadCount > 0) {
                         Thread.Sleep(100);
                     }
@@ -196,6 +196,10 @@ namespace ChartManager {
                 }
 
                 catch(SQLiteException e) {
+                    Console.WriteLine(e.Message);
+                }
+
+                catch(XmlException e) {
                     Console.WriteLine(e.Message);
                 }
 
@@ -388,11 +392,14 @@ namespace ChartManager {
                         while(reader.Read()) {
                             int fileID = Convert.ToInt32(reader["ID"]);
 
-                            parameters.fileIDs.Add(fileID);
-                            parameters.fileNames.Add(reader["Name"].ToString());
+                            // Workers queued for earlier rows take entries under the same lock.
+                            lock(parameters) {
+                                parameters.fileIDs.Add(fileID);
+                                parameters.fileNames.Add(reader["Name"].ToString());
 
-                            string xml = reader["XML"].ToString();
-                            parameters.xmls.Add(xml);
+                                string xml = reader["XML"].ToString();
+                                parameters.xmls.Add(xml);
+                            }
 
                             // Each row's entries are added before its worker is queued, so the
                             // lists always hold at least as many entries as there are workers left
@@ -446,128 +453,136 @@ namespace ChartManager {
                 parameters.xmls.Remove(xml);
             }
             
-            using(XmlReader xmlReader = XmlReader.Create(new StringReader(xml))) {
-                xmlReader.MoveToContent();
+            // The counter goes down whatever happens, and a file that can't be read is only
+            // logged, so the caller's wait ends and the program goes on.
+            try {
+                using(XmlReader xmlReader = XmlReader.Create(new StringReader(xml))) {
+                    xmlReader.MoveToContent();
 
-                xmlReader.ReadToDescendant(QLDItem.Types.Dataset.ToString().ToUpper());
+                    xmlReader.ReadToDescendant(QLDItem.Types.Dataset.ToString().ToUpper());
 
-                // Dataset item
-                QLDItem datasetItem = new QLDItem();
+                    // Dataset item
+                    QLDItem datasetItem = new QLDItem();
 
-                // Item IDs form a path of indexes joined by QLDItems.delimiter: the file ID for a
-                // dataset, then the group, sample and compound indexes within their parent. For
-                // example, file 3, group 0, sample 2 gives "3", the delimiter, "0", the delimiter,
-                // "2". GetItems rebuilds Type from the number of parts, and RemoveFile deletes by
-                // the file ID prefix.
-                datasetItem.ID = fileID.ToString();
-                datasetItem.Name = fileName;
-                datasetItem.Type = QLDItem.Types.Dataset;
-                GetValueDetails(xmlReader, parameters.report, datasetItem);
+                    // Item IDs form a path of indexes joined by QLDItems.delimiter: the file ID for a
+                    // dataset, then the group, sample and compound indexes within their parent. For
+                    // example, file 3, group 0, sample 2 gives "3", the delimiter, "0", the delimiter,
+                    // "2". GetItems rebuilds Type from the number of parts, and RemoveFile deletes by
+                    // the file ID prefix.
+                    datasetItem.ID = fileID.ToString();
+                    datasetItem.Name = fileName;
+                    datasetItem.Type = QLDItem.Types.Dataset;
+                    GetValueDetails(xmlReader, parameters.report, datasetItem);
 
-                lock(parameters) {
-                    parameters.items.Add(datasetItem.ID, datasetItem);
-                }
-
-                int groupIndex = 0;
-                int sampleIndex = 0;
-                int compoundIndex = 0;
-
-                xmlReader.ReadToFollowing(QLDItem.Types.Group.ToString().ToUpper());
-
-                // Group items
-                do {
-                    xmlReader.MoveToAttribute("name");
-
-                    // Elements with an empty name attribute are skipped and do not use up an
-                    // index, so indexes count only the named elements.
-                    if(xmlReader.Value.Length > 0) {
-                        QLDItem groupItem = new QLDItem();
-
-                        groupItem.ID = datasetItem.ID + new string(QLDItems.delimiter) + groupIndex.ToString();
-                        groupItem.Name = xmlReader.Value;
-                        groupItem.Type = QLDItem.Types.Group;
-                        GetValueDetails(xmlReader, parameters.report, groupItem);
-
-                        lock(parameters) {
-                            parameters.items.Add(groupItem.ID, groupItem);
-                        }
-
-                        groupIndex++;
-
-                        // Indexes restart under each parent, so an ID is unique only as a full
-                        // path.
-                        sampleIndex = 0;
-                        compoundIndex = 0;
-
-                        xmlReader.MoveToElement();
-                        xmlReader.ReadToFollowing(QLDItem.Types.Sample.ToString().ToUpper());
-
-                        // Sample items
-                        do {
-                            xmlReader.MoveToAttribute("name");
-
-                            if(xmlReader.Value.Length > 0) {
-                                QLDItem sampleItem = new QLDItem();
-
-                                sampleItem.ID = groupItem.ID + new string(QLDItems.delimiter) + sampleIndex.ToString();
-                                sampleItem.Name = xmlReader.Value;
-                                sampleItem.Type = QLDItem.Types.Sample;
-
-                                // AdditionalInformation for a sample is stored as "type,
-                                // sampleid".
-                                xmlReader.MoveToAttribute("type");
-                                string info = xmlReader.Value;
-                                xmlReader.MoveToAttribute("sampleid");
-                                info += ", " + xmlReader.Value;
-                                sampleItem.AdditionalInformation = info;
-
-                                GetValueDetails(xmlReader, parameters.report, sampleItem);
-
-                                lock(parameters) {
-                                    parameters.items.Add(sampleItem.ID, sampleItem);
-                                }
-
-                                sampleIndex++;
-
-                                compoundIndex = 0;
-
-                                // Return from the attribute to the element so that
-                                // ReadToDescendant searches this sample's children.
-                                xmlReader.MoveToElement();
-
-                                // Compound items
-                                xmlReader.ReadToDescendant(QLDItem.Types.Compound.ToString().ToUpper());
-
-                                do {
-                                    xmlReader.MoveToAttribute("name");
-
-                                    if(xmlReader.Value.Length > 0) {
-                                        QLDItem compoundItem = new QLDItem();
-
-                                        compoundItem.ID = sampleItem.ID + new string(QLDItems.delimiter) + compoundIndex.ToString();
-                                        compoundItem.Name = xmlReader.Value;
-                                        compoundItem.Type = QLDItem.Types.Compound;
-                                        GetValueDetails(xmlReader, parameters.report, compoundItem);
-
-                                        lock(parameters) {
-                                            parameters.items.Add(compoundItem.ID, compoundItem);
-                                        }
-
-                                        compoundIndex++;
-
-                                        // Return to the element before ReadToNextSibling moves on.
-                                        // GetValueDetails may have left the reader on an
-                                        // attribute.
-                                        xmlReader.MoveToElement();
-                                    }
-                                } while(xmlReader.ReadToNextSibling(QLDItem.Types.Compound.ToString().ToUpper()));
-                            }
-                        } while(xmlReader.ReadToNextSibling(QLDItem.Types.Sample.ToString().ToUpper()));
+                    lock(parameters) {
+                        parameters.items.Add(datasetItem.ID, datasetItem);
                     }
-                } while(xmlReader.ReadToNextSibling(QLDItem.Types.Group.ToString().ToUpper()));
-            }
 
-            Interlocked.Decrement(ref extractItemThreadCount);
+                    int groupIndex = 0;
+                    int sampleIndex = 0;
+                    int compoundIndex = 0;
+
+                    xmlReader.ReadToFollowing(QLDItem.Types.Group.ToString().ToUpper());
+
+                    // Group items
+                    do {
+                        xmlReader.MoveToAttribute("name");
+
+                        // Elements with an empty name attribute are skipped and do not use up an
+                        // index, so indexes count only the named elements.
+                        if(xmlReader.Value.Length > 0) {
+                            QLDItem groupItem = new QLDItem();
+
+                            groupItem.ID = datasetItem.ID + new string(QLDItems.delimiter) + groupIndex.ToString();
+                            groupItem.Name = xmlReader.Value;
+                            groupItem.Type = QLDItem.Types.Group;
+                            GetValueDetails(xmlReader, parameters.report, groupItem);
+
+                            lock(parameters) {
+                                parameters.items.Add(groupItem.ID, groupItem);
+                            }
+
+                            groupIndex++;
+
+                            // Indexes restart under each parent, so an ID is unique only as a full
+                            // path.
+                            sampleIndex = 0;
+                            compoundIndex = 0;
+
+                            xmlReader.MoveToElement();
+                            xmlReader.ReadToFollowing(QLDItem.Types.Sample.ToString().ToUpper());
+
+                            // Sample items
+                            do {
+                                xmlReader.MoveToAttribute("name");
+
+                                if(xmlReader.Value.Length > 0) {
+                                    QLDItem sampleItem = new QLDItem();
+
+                                    sampleItem.ID = groupItem.ID + new string(QLDItems.delimiter) + sampleIndex.ToString();
+                                    sampleItem.Name = xmlReader.Value;
+                                    sampleItem.Type = QLDItem.Types.Sample;
+
+                                    // AdditionalInformation for a sample is stored as "type,
+                                    // sampleid".
+                                    xmlReader.MoveToAttribute("type");
+                                    string info = xmlReader.Value;
+                                    xmlReader.MoveToAttribute("sampleid");
+                                    info += ", " + xmlReader.Value;
+                                    sampleItem.AdditionalInformation = info;
+
+                                    GetValueDetails(xmlReader, parameters.report, sampleItem);
+
+                                    lock(parameters) {
+                                        parameters.items.Add(sampleItem.ID, sampleItem);
+                                    }
+
+                                    sampleIndex++;
+
+                                    compoundIndex = 0;
+
+                                    // Return from the attribute to the element so that
+                                    // ReadToDescendant searches this sample's children.
+                                    xmlReader.MoveToElement();
+
+                                    // Compound items
+                                    xmlReader.ReadToDescendant(QLDItem.Types.Compound.ToString().ToUpper());
+
+                                    do {
+                                        xmlReader.MoveToAttribute("name");
+
+                                        if(xmlReader.Value.Length > 0) {
+                                            QLDItem compoundItem = new QLDItem();
+
+                                            compoundItem.ID = sampleItem.ID + new string(QLDItems.delimiter) + compoundIndex.ToString();
+                                            compoundItem.Name = xmlReader.Value;
+                                            compoundItem.Type = QLDItem.Types.Compound;
+                                            GetValueDetails(xmlReader, parameters.report, compoundItem);
+
+                                            lock(parameters) {
+                                                parameters.items.Add(compoundItem.ID, compoundItem);
+                                            }
+
+                                            compoundIndex++;
+
+                                            // Return to the element before ReadToNextSibling moves on.
+                                            // GetValueDetails may have left the reader on an
+                                            // attribute.
+                                            xmlReader.MoveToElement();
+                                        }
+                                    } while(xmlReader.ReadToNextSibling(QLDItem.Types.Compound.ToString().ToUpper()));
+                                }
+                            } while(xmlReader.ReadToNextSibling(QLDItem.Types.Sample.ToString().ToUpper()));
+                        }
+                    } while(xmlReader.ReadToNextSibling(QLDItem.Types.Group.ToString().ToUpper()));
+                }
+            }
+            catch(XmlException e) {
+                Console.WriteLine(e.Message);
+            }
+            finally {
+                Interlocked.Decrement(ref extractItemThreadCount);
+            }
         }
 
         /// <summary>

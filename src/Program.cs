@@ -37,13 +37,14 @@ namespace ChartManager
                 {
                     Process currentProcess = Process.GetCurrentProcess();
                     Process[] namedProcesses = Process.GetProcessesByName(currentProcess.ProcessName);
-                    // Index 1 is assumed to be the other copy, but process order is not guaranteed
-                    // and may pick this process. 9 is SW_RESTORE, which restores a minimized
+                    // The other copy is the process of that name with another ID; the order of
+                    // the list is not guaranteed. 9 is SW_RESTORE, which restores a minimized
                     // window.
-                    if (namedProcesses.Length > 1 && Controls.NativeMethods.ShowWindowAsync(
-                        namedProcesses[1].MainWindowHandle, 9) /* SW_RESTORE */)
+                    Process otherProcess = Array.Find(namedProcesses, delegate(Process process) { return process.Id != currentProcess.Id; });
+                    if (otherProcess != null && Controls.NativeMethods.ShowWindowAsync(
+                        otherProcess.MainWindowHandle, 9) /* SW_RESTORE */)
                     {
-                        Controls.NativeMethods.SwitchToThisWindow(namedProcesses[1].MainWindowHandle, false);
+                        Controls.NativeMethods.SwitchToThisWindow(otherProcess.MainWindowHandle, false);
                     }
                 }
             }

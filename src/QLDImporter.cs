@@ -47,29 +47,34 @@ namespace ChartManager
                     regKey.SetValue("ShowSplashScreen", 0);
                     regKey.Flush();
 
-                    TargetLynx.TargetAutoClass target = new TargetLynx.TargetAutoClass();
-                    if (target != null)
+                    try
                     {
-                        // TargetLynx fills xml through the ref parameter.
-                        target.ExportXML(filename, ref xml);
+                        TargetLynx.TargetAutoClass target = new TargetLynx.TargetAutoClass();
+                        if (target != null)
+                        {
+                            // TargetLynx fills xml through the ref parameter.
+                            target.ExportXML(filename, ref xml);
+                        }
                     }
+                    finally
+                    {
+                        // A null preValue means the value was absent before, so it is deleted to
+                        // leave the registry as it was found, also when the export fails.
+                        if (preValue == null)
+                        {
+                            // Registry key didn't exist until we wrote it, so
+                            // delete it
+                            regKey.DeleteValue("ShowSplashScreen");
+                        }
+                        else
+                        {
+                            // Re-write the original value
+                            regKey.SetValue("ShowSplashScreen", preValue);
+                        }
 
-                    // A null preValue means the value was absent before, so it is deleted to leave
-                    // the registry as it was found.
-                    if (preValue == null)
-                    {
-                        // Registry key didn't exist until we wrote it, so
-                        // delete it
-                        regKey.DeleteValue("ShowSplashScreen");
+                        regKey.Flush();
+                        regKey.Close();
                     }
-                    else
-                    {
-                        // Re-write the original value
-                        regKey.SetValue("ShowSplashScreen", preValue);
-                    }
-
-                    regKey.Flush();
-                    regKey.Close();
 
                     // This only records that this point was reached, not whether xml holds
                     // anything.

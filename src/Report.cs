@@ -212,6 +212,8 @@ namespace ChartManager
 
                 if (editorService != null)
                 {
+                    // The control serves every edit, so the handler is added only once
+                    control.OnPositionClick -= new ButtonEventHandler(control_OnPositionClick);
                     control.OnPositionClick += new ButtonEventHandler(control_OnPositionClick);
                     control.Position = (Positions)value;
                     // DropDownControl blocks until the drop-down closes, so the position read next

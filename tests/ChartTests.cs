@@ -131,6 +131,14 @@ namespace ChartManager.Tests
             Assert.Equal(1.0 / 3, calculations.CoefficientOfVariation, 10);
             Assert.Equal(100.0 / 3, calculations.RelativeStandardDeviation, 10);
 
+            // Equal fractional readings: rounding must not make the deviation NaN
+            PointPairList equal = new PointPairList();
+            equal.Add(1, 0.1);
+            equal.Add(2, 0.1);
+            equal.Add(3, 0.1);
+            Assert.True(calculations.CalculateStatistics(equal));
+            Assert.Equal(0, calculations.StandardDeviation2, 6);
+
             PointPairList missing = new PointPairList();
             missing.Add(1, double.MaxValue);
             Assert.False(calculations.CalculateStatistics(missing));

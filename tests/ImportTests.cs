@@ -65,6 +65,24 @@ namespace ChartManager.Tests
         }
 
         [Fact]
+        public void AFileThatCantBeReadLeavesTheProgramRunningAndTheNextFileIsImported()
+        {
+            using (TempWorkspace workspace = new TempWorkspace())
+            using (ChartManagerForm form = App.Start())
+            {
+                // XML with a document type declaration, which the program's XML readers refuse
+                string declared = workspace.File("D.qld");
+                File.WriteAllText(declared, "<!DOCTYPE QUANTIFY>" + File.ReadAllText(workspace.Qld("X.qld", "G1,S1,C1,1")));
+
+                App.Drop(form, declared, workspace.Qld("A.qld", "G1,S1,C1,2"));
+
+                QLDItems items = App.StoredItems(App.Manager(form));
+                Assert.Equal(new[] { "1", "1\n0", "1\n0\n0", "1\n0\n0\n0" }, new List<string>(items.Keys));
+                Assert.Equal("2", items["1\n0\n0\n0"].DataValue);
+            }
+        }
+
+        [Fact]
         public void AFileImportedAgainReplacesTheOldOneOnlyWhenTheUserAgrees()
         {
             using (TempWorkspace workspace = new TempWorkspace())

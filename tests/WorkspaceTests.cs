@@ -42,6 +42,11 @@ namespace ChartManager.Tests
                 Assert.True(File.Exists(copy));
                 Assert.StartsWith(copy + " - ", form.Text);
                 Assert.Equal(6, App.StoredItems(App.Manager(form)).Count);
+
+                // A copy that fails leaves the open workspace as it is
+                Dialogs.Answer(DialogResult.OK, workspace.File("Missing/Copy.db3"), delegate { Private.Click(form, "saveAsToolStripMenuItem_Click"); });
+                Assert.StartsWith(copy + " - ", form.Text);
+                Assert.Equal(6, App.Selection(form).Items.Count);
             }
         }
 

@@ -690,6 +690,7 @@ namespace ChartManager.Controls
 
                     if(updateChartDelegate != null) { updateChartDelegate.Invoke(); }
                 }
+                progressDialog.Dispose();
             }
         }
 
@@ -779,6 +780,7 @@ namespace ChartManager.Controls
                         if(updateChartDelegate != null) { updateChartDelegate.Invoke(); }
                     }
                 }
+                progressDialog.Dispose();
             }
         }
 

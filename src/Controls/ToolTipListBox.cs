@@ -39,6 +39,8 @@ namespace ChartManager.Controls
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
+
             // Get the index of the item that the mouse is over
             int index = IndexFromPoint(e.X, e.Y);
 
@@ -73,6 +75,16 @@ namespace ChartManager.Controls
             {
                 toolTip.Hide(this);
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                toolTip.Dispose();
+            }
+
+            base.Dispose(disposing);
         }
     }
 }
