@@ -838,37 +838,31 @@ namespace ChartManager
             if (result)
             {
                 // delete existing
-                bool deleted = false;
                 try
                 {
                     // A failed delete is only logged, and the open workspace then stays.
                     File.Delete(filename);
-                    deleted = true;
                 }
                 catch (IOException ex)
                 {
                     Console.WriteLine(ex.Message);
+                    return;
                 }
-                finally
+
+                // set new and update
+                Properties.Settings.Default.CurrentConnectionString = Properties.Settings.Default.ConnectionString;
+                Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
+
+                if (this.manager != null && this.selectionContol != null)
                 {
-                    // set new and update
-                    if (deleted)
-                    {
-                        Properties.Settings.Default.CurrentConnectionString = Properties.Settings.Default.ConnectionString;
-                        Application.UserAppDataRegistry.SetValue("ConnectionString", Properties.Settings.Default.CurrentConnectionString);
+                    // update main form title
+                    this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
 
-                        if (this.manager != null && this.selectionContol != null)
-                        {
-                            // update main form title
-                            this.Text = ChartManager.Properties.Settings.Default.CurrentConnectionString.Substring("Data Source=".Length) + " - " + Application.ProductName;
-
-                            this.manager.Reset();
-                            this.selectionContol.Reset();
-                        }
-                        UpdateReportsMenu();
-                        SetupChart();
-                    }
+                    this.manager.Reset();
+                    this.selectionContol.Reset();
                 }
+                UpdateReportsMenu();
+                SetupChart();
             }
         }
 
