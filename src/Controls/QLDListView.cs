@@ -26,9 +26,9 @@ namespace ChartManager.Controls
 
         protected override void WndProc(ref Message message)
         {
-            // 0x000F is WM_PAINT; an empty list paints its own message instead of letting the
-            // native control draw a blank client area.
-            if (message.Msg == 0x000F && this.Items.Count == 0)
+            // An empty list paints its own message instead of letting the native control draw a
+            // blank client area.
+            if (message.Msg == NativeMethods.WM_PAINT && this.Items.Count == 0)
             {
                 // BeginPaint and EndPaint must be paired so the update region is validated;
                 // without EndPaint the window keeps receiving paint messages.
