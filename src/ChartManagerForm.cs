@@ -292,7 +292,7 @@ namespace ChartManager
                                 // have a single graph, graphs need to be combined - reuse this pane
                                 if (selectedReport.YAxisGrouping == Report.AxisGroupingTypes.Combined && pane.PaneList.Count > 0)
                                 {
-                                    graphPane = (ZedGraph.GraphPane)pane.PaneList[0];
+                                    graphPane = pane.PaneList[0];
                                 }
                                 else if (selectedReport.ChartPerPage)
                                 {
@@ -664,12 +664,12 @@ namespace ChartManager
             {
                 // The band runs from one X unit before the first point to one after the last,
                 // hence the +2. For example, with X from 0 to 9 the width is 11, starting at -1.
-                double width = ((ZedGraph.PointPair)values[values.Count - 1]).X - ((ZedGraph.PointPair)values[0]).X + 2;
+                double width = values[values.Count - 1].X - values[0].X + 2;
                 // The box is anchored at its top edge (mean + 2SD) and reaches down to mean − 2SD.
                 // Its height is therefore twice the deviation: 2SD of 0.5 gives a height of 1.0.
                 double height = calcs.Mean + calcs.StandardDeviation2 - (calcs.Mean - calcs.StandardDeviation2);
 
-                ZedGraph.BoxObj box = new ZedGraph.BoxObj(((ZedGraph.PointPair)values[0]).X - 1, calcs.Mean + calcs.StandardDeviation2,
+                ZedGraph.BoxObj box = new ZedGraph.BoxObj(values[0].X - 1, calcs.Mean + calcs.StandardDeviation2,
                                                           width, height, Color.Empty, selectedReport.Statistics2SDColour);
 
                 // enable clipping of boxes
@@ -685,10 +685,10 @@ namespace ChartManager
 
             if (selectedReport.Statistics3SD)
             {
-                double width = ((ZedGraph.PointPair)values[values.Count - 1]).X - ((ZedGraph.PointPair)values[0]).X + 2;
+                double width = values[values.Count - 1].X - values[0].X + 2;
                 double height = calcs.Mean + calcs.StandardDeviation3 - (calcs.Mean - calcs.StandardDeviation3);
 
-                ZedGraph.BoxObj box = new ZedGraph.BoxObj(((ZedGraph.PointPair)values[0]).X - 1, calcs.Mean + calcs.StandardDeviation3,
+                ZedGraph.BoxObj box = new ZedGraph.BoxObj(values[0].X - 1, calcs.Mean + calcs.StandardDeviation3,
                                                           width, height, Color.Empty, selectedReport.Statistics3SDColour);
 
                 // enable clipping of boxes
@@ -702,8 +702,8 @@ namespace ChartManager
             if (selectedReport.StatisticsMean)
             {
                 ZedGraph.LineObj line = new ZedGraph.LineObj(Color.Red,
-                    ((ZedGraph.PointPair)values[0]).X - 1, calcs.Mean,
-                    ((ZedGraph.PointPair)values[values.Count - 1]).X + 1, calcs.Mean);
+                    values[0].X - 1, calcs.Mean,
+                    values[values.Count - 1].X + 1, calcs.Mean);
                 line.IsClippedToChartRect = true;
                 line.Location.CoordinateFrame = ZedGraph.CoordType.AxisXYScale;
 
@@ -713,8 +713,8 @@ namespace ChartManager
             // a constant line
             {
                 ZedGraph.LineObj line = new ZedGraph.LineObj(selectedReport.ConstantLineColour,
-                    ((ZedGraph.PointPair)values[0]).X - 1, selectedReport.ConstantValue,
-                    ((ZedGraph.PointPair)values[values.Count - 1]).X + 1, selectedReport.ConstantValue);
+                    values[0].X - 1, selectedReport.ConstantValue,
+                    values[values.Count - 1].X + 1, selectedReport.ConstantValue);
                 line.IsClippedToChartRect = true;
                 line.Location.CoordinateFrame = ZedGraph.CoordType.AxisXYScale;
 
@@ -723,12 +723,12 @@ namespace ChartManager
 
             // a constant box
             {
-                double width = ((ZedGraph.PointPair)values[values.Count - 1]).X - ((ZedGraph.PointPair)values[0]).X + 2;
+                double width = values[values.Count - 1].X - values[0].X + 2;
                 // The constant range box is anchored at the upper value and drawn down to the
                 // lower value. It is always added, like the constant line above.
                 double height = selectedReport.ConstantUpperValue - selectedReport.ConstantLowerValue;
 
-                ZedGraph.BoxObj box = new ZedGraph.BoxObj(((ZedGraph.PointPair)values[0]).X - 1, selectedReport.ConstantUpperValue,
+                ZedGraph.BoxObj box = new ZedGraph.BoxObj(values[0].X - 1, selectedReport.ConstantUpperValue,
                     width, height, Color.Empty, selectedReport.ConstantRangeColour);
 
                 // enable clipping of boxes

@@ -797,7 +797,7 @@ namespace ChartManager {
                                                    "AND Items.Name LIKE $GROUP " +
                                                    "AND 'Values'.Type=$TYPE;";
                         command.Parameters.Clear();
-                        command.Parameters.AddWithValue("$PATTERN", itemID.ToString() + new string(QLDItems.delimiter) + "%");
+                        command.Parameters.AddWithValue("$PATTERN", itemID + new string(QLDItems.delimiter) + "%");
                         // The group is matched as a substring of the item name, and LIKE here
                         // ignores ASCII case.
                         command.Parameters.AddWithValue("$GROUP", "%" + group + "%");
