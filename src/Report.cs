@@ -10,7 +10,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
-using QLDItem = ChartManager.QLDItem;
 using ChartManager.Controls;
 
 namespace ChartManager
@@ -90,12 +89,12 @@ namespace ChartManager
                 if ((value != null) && (value.GetType() == typeof(string)))
                 {
                     // The match ignores case, so "YES", "yes" and "Yes" all give true.
-                    string tmp = (value as string).ToLower();
-                    if (tmp.Equals("yes"))
+                    string text = (value as string).ToLower();
+                    if (text.Equals("yes"))
                     {
                         return true;
                     }
-                    if (tmp.Equals("no"))
+                    if (text.Equals("no"))
                     {
                         return false;
                     }
@@ -138,9 +137,7 @@ namespace ChartManager
             /// </summary>
             public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
             {
-                bool[] tmp = new bool[] { true, false };
-                TypeConverter.StandardValuesCollection result = new TypeConverter.StandardValuesCollection(tmp);
-                return result;
+                return new TypeConverter.StandardValuesCollection(new bool[] { true, false });
             }
         }
 
@@ -424,14 +421,14 @@ namespace ChartManager
                 // The list includes the Color properties and their text twins; both write the same
                 // field, so the order they are set in does not change the result.
                 System.Reflection.PropertyInfo[] properties = reportType.GetProperties();
-                object tmp;
+                object value;
 
                 foreach (System.Reflection.PropertyInfo property in properties)
                 {
                     // Values are copied as they are: strings and structs are safe to share, so the
                     // result has no link back to the source for these types.
-                    tmp = report.GetType().InvokeMember(property.Name, System.Reflection.BindingFlags.GetProperty, null, report, null);
-                    reportType.InvokeMember(property.Name, System.Reflection.BindingFlags.SetProperty, null, this, new object[] { tmp });
+                    value = report.GetType().InvokeMember(property.Name, System.Reflection.BindingFlags.GetProperty, null, report, null);
+                    reportType.InvokeMember(property.Name, System.Reflection.BindingFlags.SetProperty, null, this, new object[] { value });
                 }
             }
         }
@@ -448,7 +445,7 @@ namespace ChartManager
             {
                 // Only these properties decide where the chart data comes from. Titles, colours,
                 // limits and statistics can change without counting as a change of source.
-                string criticalProperties = "XAxisType" + "," + "XAxisValue" + "," + "YAxisType" + "," + "YAxisValue" + "," + "DataCompoundPeakType";
+                string criticalProperties = "XAxisType,XAxisValue,YAxisType,YAxisValue,DataCompoundPeakType";
                 Type reportType = this.GetType();
                 System.Reflection.PropertyInfo[] properties = reportType.GetProperties();
                 object valueA, valueB;

@@ -133,13 +133,9 @@ namespace ChartManager
             // base lookup unchanged.
             PropertyDescriptorCollection result = new PropertyDescriptorCollection(null);
 
-            DisablePropertyDescriptor pad;
-
             foreach (PropertyDescriptor pd in base.GetProperties(attributes))
             {
-                pad = new DisablePropertyDescriptor(pd, _report);
-
-                result.Add(pad);
+                result.Add(new DisablePropertyDescriptor(pd, _report));
             }
 
             return (result);
